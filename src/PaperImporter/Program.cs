@@ -231,7 +231,7 @@ namespace pdfParser
             String startPath = ConfigurationManager.AppSettings["destinationPath"];
             // destinationPath must end with a path separator, since folder names are appended
             // directly.
-            String destPath = startPath + "DatabasePapers\\";
+            String destPath = startPath + "DatabasePapers" + Path.DirectorySeparatorChar;
             Console.WriteLine(startPath);
             String temp = ConfigurationManager.AppSettings["tags"];
             String[] tags = temp.Split(',');
@@ -240,7 +240,7 @@ namespace pdfParser
             foreach(String tag in tags)
             {
                 Console.WriteLine("Starting " + tag + "\n");            
-                String path = startPath + tag + "\\";
+                String path = startPath + tag + Path.DirectorySeparatorChar;
 
                 // A category folder without the info file is skipped and is not cleared.
                 if (!File.Exists(path + infoFilename))
@@ -283,12 +283,12 @@ namespace pdfParser
                         File.Copy(file, dest, true);
                         
                             Process pdfToJpg = new Process();
-                            pdfToJpg.StartInfo.WorkingDirectory = "c:\\Program Files (x86)\\Boxoft PDF to JPG (freeware)";
+                            pdfToJpg.StartInfo.WorkingDirectory = ConfigurationManager.AppSettings["converterPath"];
                             pdfToJpg.StartInfo.UseShellExecute = false;
-                            pdfToJpg.StartInfo.FileName = "c:\\Program Files (x86)\\Boxoft PDF to JPG (freeware)\\pdftojpg.exe";
-                            // The converter writes to a fixed folder; the image is expected under
-                            // destPath, so both must point to the same place.
-                            pdfToJpg.StartInfo.Arguments = "\"" + dest + "\"" + " c:\\wamp\\www\\se\\databasepapers\\";
+                            pdfToJpg.StartInfo.FileName = Path.Combine(ConfigurationManager.AppSettings["converterPath"], "pdftojpg");
+                            // The converter writes the image to the folder given as its second
+                            // argument, destPath, where it is read below.
+                            pdfToJpg.StartInfo.Arguments = "\"" + dest + "\"" + " " + destPath;
                             pdfToJpg.StartInfo.CreateNoWindow = true;
                             pdfToJpg.Start();
 
