@@ -10,7 +10,8 @@ namespace Tests
     /// <summary>
     /// Runs the built importer once, with its config pointed at a temporary folder, over three
     /// categories: Networks (two new papers sharing an author, and a line with one field),
-    /// Databases (a title that Networks already brought) and Missing (no info file).
+    /// Databases (a title that Networks already brought) and Missing (no info file). The converter
+    /// takes more than five seconds for each preview.
     /// </summary>
     public class ImportRun
     {
@@ -53,12 +54,16 @@ namespace Tests
             string repo = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(repo, "stubs", "pdftojpg")))
                 repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            string converter = Directory.CreateTempSubdirectory("converter").FullName;
+            File.WriteAllText(Path.Combine(converter, "pdftojpg"),
+                "#!/bin/sh\nsleep 6\nexec \"" + Path.Combine(repo, "stubs", "pdftojpg") + "\" \"$@\"\n");
+            File.SetUnixFileMode(Path.Combine(converter, "pdftojpg"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
             File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "PaperImporter.dll.config"),
                 "<configuration><appSettings>" +
                 "<add key=\"destinationPath\" value=\"" + Root + "\" />" +
                 "<add key=\"tags\" value=\"Networks,Databases,Missing\" />" +
                 "<add key=\"infoFile\" value=\"info.txt\" />" +
-                "<add key=\"converterPath\" value=\"" + Path.Combine(repo, "stubs") + "\" />" +
+                "<add key=\"converterPath\" value=\"" + converter + "\" />" +
                 "</appSettings></configuration>");
 
             ProcessStartInfo start = new ProcessStartInfo("dotnet", "PaperImporter.dll");

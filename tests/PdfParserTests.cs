@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CompanyHeaderInSecondLayout_AndHeaderWithoutEndMarkerIsInvalid()
+        public void HeaderLayouts_CompanyInSecondLayout_PersonWithoutAddressWords_AndInvalidHeaders()
         {
             string company = Parse(new[]
             {
@@ -116,8 +116,20 @@ namespace Tests
                 "1", "Company", "ACME_SPA", "Via_Verdi_2_Piano_3", "X1", "12345678901", "F205",
                 "Richiesta_11/04/2014", "0", "3"), company);
 
+            // First layout with only date, tax code and census code: the address is empty.
+            string person = Parse(new[]
+            {
+                "Intestatario: MARIO ROSSI", "01/02/1970 RSSMRA70 H501", "Data di nascita: 01/02/1970", "Comune: Roma",
+                "Richiesta 10/03/2013", "LEGENDA",
+            });
+            Assert.StartsWith(string.Join("\n",
+                "1", "Person", "MARIO_ROSSI", "01/02/1970", "", "RSSMRA70", "H501", "Richiesta_10/03/2013", "0", "3"), person);
+
             string invalid = Parse(new[] { "Intestatario: NESSUNO", "Via Roma 1", "Roma", "Italia", "Richiesta", "LEGENDA" });
             Assert.StartsWith("1\nInvalid\n3\nVARIABILI Codice Descrizione\n0\n", invalid);
+            // The end marker at neither offset from "Intestatario:".
+            string unmatched = Parse(new[] { "Intestatario: ACME SPA", "Sede legale: Milano", "Via Verdi 2", "X1 1 F2", "Richiesta", "LEGENDA" });
+            Assert.StartsWith("1\nInvalid\n3\n", unmatched);
         }
 
         [Fact]
@@ -148,6 +160,8 @@ namespace Tests
             // Crediti acquisiti: the data sits on the line after the keyword, the category ends on the next.
             Assert.Equal(new[] { "CREDITI_ACQUISITI_DA_CLIENTELA_DIVERSA_DA_INTERMEDIARI FACTORING ALFA_SRL ATTIVO 300" },
                 Rows(11, "\nCREDITI ACQUISITI DA CLIENTELA DIVERSA DA\nFACTORING ALFA SRL ATTIVO 300\nINTERMEDIARI\n"));
+            // A keyword on the block's last line, its data on the next page, gives no row here.
+            Assert.Empty(Rows(11, "\nCREDITI ACQUISITI DA CLIENTELA DIVERSA DA\n"));
             // Garanzie ricevute: the guarantor's words sit between the place and the last four values.
             Assert.Equal(new[] { "GARANZIE_RICEVUTE MILANO BANCA_TRE_SPA ATTIVO IPOTECA 700 600" },
                 Rows(8, "\nGARANZIE RICEVUTE MILANO BANCA TRE SPA ATTIVO IPOTECA 700 600\n"));

@@ -46,7 +46,7 @@ namespace pdfParser
         public static String readPdfiText(String file)
         {
 
-            PdfReader pdfReader = new PdfReader(file);
+            using PdfReader pdfReader = new PdfReader(file);
             String output = string.Empty;
 
             for (int page = 1; page <= pdfReader.NumberOfPages; page++)
@@ -54,7 +54,7 @@ namespace pdfParser
                 ITextExtractionStrategy strategy = new SimpleTextExtractionStrategy();
                 // A second reader is opened per page and closed after it; the outer reader
                 // supplies only the page count.
-                PdfReader pdfReader2 = new PdfReader(file);
+                using PdfReader pdfReader2 = new PdfReader(file);
                 String currentText = PdfTextExtractor.GetTextFromPage(pdfReader2, page, strategy);
                 // Same filter as the PDFBox path: drops most control characters and both quote
                 // kinds, then anything outside 7-bit ASCII.

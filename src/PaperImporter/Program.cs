@@ -82,7 +82,7 @@ namespace pdfParser
         static String populateDatabase(String title, String authors, String year, String tag)
         {
             
-            MySqlConnection conn = new MySqlConnection("SERVER=localhost;DATABASE=acadse;UID=root;");
+            using MySqlConnection conn = new MySqlConnection("SERVER=localhost;DATABASE=acadse;UID=root;");
             try
             {
                 conn.Open();
@@ -292,9 +292,8 @@ namespace pdfParser
                             pdfToJpg.StartInfo.CreateNoWindow = true;
                             pdfToJpg.Start();
 
-                            // The converter is not waited on; this fixed 5 second pause assumes
-                            // the image exists by then, otherwise the copy below throws.
-                            Thread.Sleep(5000);
+                            // The image exists once the converter has finished.
+                            pdfToJpg.WaitForExit();
 
                             pdfToJpg.Close();
 

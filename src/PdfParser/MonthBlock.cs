@@ -81,8 +81,9 @@ namespace PdfParser
                                 StringSplitOptions.RemoveEmptyEntries);
 
                             int linesLength = adressLines.Length;
-                            // With fewer than four words, property1 stays null, and the indexes
+                            // With only three words, property1 stays empty, and the indexes
                             // below go out of range when there are fewer than three.
+                            property1 = "";
                             for (int i = 0; i < linesLength - 3; i++)
                             {
                                 property1 +=
@@ -146,6 +147,11 @@ namespace PdfParser
                         break;
                     }
                 }
+
+                // With no "Intestatario:" line, or a marker at neither offset, the fields stay
+                // unset, so the header is invalid.
+                if (candidate == null)
+                    headerType = "Invalid";
             }
             else // Block with information
             {
@@ -196,7 +202,7 @@ namespace PdfParser
         {
             if (isHeader)
             {
-                // A header block with no lines never sets headerType.
+                // The constructor already sets a header with no lines Invalid.
                 if (headerType == null)
                     headerType = "Invalid";
 

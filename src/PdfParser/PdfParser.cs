@@ -25,8 +25,7 @@ namespace PdfParser
         /// <returns>Complete PDF text content</returns>
         public string parsePdf(string pdfFilePath)
         {
-            // An unreadable or missing file yields empty text here, and parseContent then fails on
-            // it.
+            // An unreadable or missing file throws here, before parseContent runs.
             string plainText = extractPlainText(pdfFilePath);
             
             parseContent(plainText);
@@ -55,7 +54,7 @@ namespace PdfParser
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
 
             return plainText;
         }

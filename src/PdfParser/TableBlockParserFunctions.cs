@@ -600,7 +600,7 @@ namespace PdfParser
         /// <summary>
         /// The keyword line holds only the first part of the category. The data sits on the next
         /// line and the rest of the category on the line after that, so each match uses lines i+1
-        /// and i+2.
+        /// and i+2, and a keyword on one of the last two lines is not read.
         /// </summary>
         public void parseTable11(string tableBlock)
         {
@@ -612,7 +612,7 @@ namespace PdfParser
 
             string[] lines = tableBlock.Split(newLineSeparatingChars, StringSplitOptions.RemoveEmptyEntries);
 
-            for (int i = 0; i < lines.Length; i++)
+            for (int i = 0; i < lines.Length - 2; i++)
             {
                 string line = lines[i];
 
