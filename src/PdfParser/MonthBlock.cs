@@ -147,11 +147,6 @@ namespace PdfParser
                         break;
                     }
                 }
-
-                // With no "Intestatario:" line, or a marker at neither offset, the fields stay
-                // unset, so the header is invalid.
-                if (candidate == null)
-                    headerType = "Invalid";
             }
             else // Block with information
             {
@@ -202,8 +197,9 @@ namespace PdfParser
         {
             if (isHeader)
             {
-                // The constructor already sets a header with no lines Invalid.
-                if (headerType == null)
+                // A header block with no lines never sets headerType, and one with no
+                // "Intestatario:" line or a marker at neither offset never sets the fields.
+                if (headerType == null || candidate == null)
                     headerType = "Invalid";
 
                 sw.WriteLine(headerType.Replace(" ", "_"));
