@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using System.Threading;
 using MySql.Data.MySqlClient;
 using System.IO;
 using System.Configuration;
@@ -68,7 +67,7 @@ namespace pdfParser
             
                 myCommand.ExecuteNonQuery();
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 Console.WriteLine("PushPdf : Document \""+title+"\" could not be inserted into database");
             }
@@ -233,8 +232,7 @@ namespace pdfParser
             // directly.
             String destPath = startPath + "DatabasePapers" + Path.DirectorySeparatorChar;
             Console.WriteLine(startPath);
-            String temp = ConfigurationManager.AppSettings["tags"];
-            String[] tags = temp.Split(',');
+            String[] tags = ConfigurationManager.AppSettings["tags"].Split(',');
             String infoFilename = ConfigurationManager.AppSettings["infoFile"];
             
             foreach(String tag in tags)
