@@ -92,8 +92,8 @@ namespace pdfParser
             }
 
             MySqlDataReader rdr = null;
-            String myInsertQuery = "SELECT EXISTS(SELECT * FROM papers WHERE name=@title LIMIT 1)";
-            MySqlCommand myCommand = new MySqlCommand(myInsertQuery, conn);
+            String myQuery = "SELECT EXISTS(SELECT * FROM papers WHERE name=@title LIMIT 1)";
+            MySqlCommand myCommand = new MySqlCommand(myQuery, conn);
             myCommand.Parameters.AddWithValue("@title", title);
             // All parameters are declared once up front because the same command is reused with
             // changing text; later steps only set their values.
@@ -105,18 +105,18 @@ namespace pdfParser
             myCommand.Parameters.AddWithValue("@authId", String.Empty);
             // EXISTS yields 0 or 1; appending an empty string lets int.Parse handle whatever type
             // the provider returns.
-            bool flag = int.Parse(myCommand.ExecuteScalar() + "") == 0;
-            if (!flag)
+            bool isNew = int.Parse(myCommand.ExecuteScalar() + "") == 0;
+            if (!isNew)
             {
-                myInsertQuery = "SELECT * FROM papers WHERE name=@title LIMIT 1";
-                myCommand.CommandText = myInsertQuery;
+                myQuery = "SELECT * FROM papers WHERE name=@title LIMIT 1";
+                myCommand.CommandText = myQuery;
                 rdr = myCommand.ExecuteReader();
                 rdr.Read();
                 String paperID = rdr["Id_ppr"] + "";
                 rdr.Close();
                 
-                myInsertQuery = "SELECT * FROM tags WHERE name=@tag LIMIT 1";
-                myCommand.CommandText = myInsertQuery;
+                myQuery = "SELECT * FROM tags WHERE name=@tag LIMIT 1";
+                myCommand.CommandText = myQuery;
                 rdr = myCommand.ExecuteReader();
                 rdr.Read();
                 // Assumes the category row already exists; if it is missing, reading the column
@@ -126,17 +126,17 @@ namespace pdfParser
 
                 myCommand.Parameters["@tagId"].Value = tagID;
                 myCommand.Parameters["@paperId"].Value = paperID;
-                myInsertQuery = "SELECT EXISTS(SELECT * FROM paper_tag WHERE Id_tag=@tagId AND Id_ppr=@paperId LIMIT 1)";
-                myCommand.CommandText = myInsertQuery;
-                flag = int.Parse(myCommand.ExecuteScalar() + "") == 0;
-                if (!flag)
+                myQuery = "SELECT EXISTS(SELECT * FROM paper_tag WHERE Id_tag=@tagId AND Id_ppr=@paperId LIMIT 1)";
+                myCommand.CommandText = myQuery;
+                isNew = int.Parse(myCommand.ExecuteScalar() + "") == 0;
+                if (!isNew)
                 {
                     Console.Write("Paper On This Tag Already Exists");
                 }
                 else
                 {
-                    myInsertQuery = "INSERT INTO paper_tag VALUES(@tagId,@paperId)";
-                    myCommand.CommandText = myInsertQuery;
+                    myQuery = "INSERT INTO paper_tag VALUES(@tagId,@paperId)";
+                    myCommand.CommandText = myQuery;
                     myCommand.ExecuteNonQuery();
                 }
 
@@ -146,8 +146,8 @@ namespace pdfParser
             
             // The id column gets NULL so the database assigns it; the id is read back by title
             // afterwards.
-            myInsertQuery = "INSERT INTO papers VALUES(NULL,@title,@year)";
-            myCommand.CommandText = myInsertQuery;
+            myQuery = "INSERT INTO papers VALUES(NULL,@title,@year)";
+            myCommand.CommandText = myQuery;
             myCommand.ExecuteNonQuery();
             
             
@@ -161,26 +161,26 @@ namespace pdfParser
                                          @"[^\u0000-\u007F]",
                                          String.Empty);
                 myCommand.Parameters["@author"].Value = newAuthor;
-                myInsertQuery = "SELECT EXISTS(SELECT * FROM authors WHERE name=@author LIMIT 1)";
-                myCommand.CommandText = myInsertQuery;
-                flag = int.Parse(myCommand.ExecuteScalar()+"") == 0;
+                myQuery = "SELECT EXISTS(SELECT * FROM authors WHERE name=@author LIMIT 1)";
+                myCommand.CommandText = myQuery;
+                isNew = int.Parse(myCommand.ExecuteScalar()+"") == 0;
                 // An author is matched by name only, so two people with the same name share one
                 // row.
-                if (!flag)
+                if (!isNew)
                 {
                     Console.WriteLine(auth + " already exists");
                     continue;
                 }
-                myInsertQuery = "INSERT INTO authors VALUES(NULL,@author)";
-                myCommand.CommandText = myInsertQuery;
+                myQuery = "INSERT INTO authors VALUES(NULL,@author)";
+                myCommand.CommandText = myQuery;
                 myCommand.ExecuteNonQuery();
             }
 
             
             // The paper is looked up by title after the authors are inserted; with duplicate
             // titles the first row found is used.
-            myInsertQuery = "SELECT * FROM papers WHERE name=@title LIMIT 1";
-            myCommand.CommandText = myInsertQuery;
+            myQuery = "SELECT * FROM papers WHERE name=@title LIMIT 1";
+            myCommand.CommandText = myQuery;
             rdr = myCommand.ExecuteReader();
             rdr.Read();
             String paperId = rdr["Id_ppr"] + "";
@@ -195,29 +195,29 @@ namespace pdfParser
                          @"[^\u0000-\u007F]",
                          String.Empty);
                 myCommand.Parameters["@author"].Value = newAuthor;
-                myInsertQuery = "SELECT * FROM authors WHERE name=@author LIMIT 1" ;
-                myCommand.CommandText = myInsertQuery;
+                myQuery = "SELECT * FROM authors WHERE name=@author LIMIT 1" ;
+                myCommand.CommandText = myQuery;
                 rdr = myCommand.ExecuteReader();
                 rdr.Read();
                 String authId = rdr["Id_aut"] + "";
                 rdr.Close();
 
                 myCommand.Parameters["@authId"].Value = authId;
-                myInsertQuery = "INSERT INTO paper_author VALUES(@authId,@paperId)";
-                myCommand.CommandText = myInsertQuery;
+                myQuery = "INSERT INTO paper_author VALUES(@authId,@paperId)";
+                myCommand.CommandText = myQuery;
                 myCommand.ExecuteNonQuery();
             }
 
-            myInsertQuery = "SELECT * FROM tags WHERE name=@tag";
-            myCommand.CommandText = myInsertQuery;
+            myQuery = "SELECT * FROM tags WHERE name=@tag";
+            myCommand.CommandText = myQuery;
             rdr = myCommand.ExecuteReader();
             rdr.Read();
             String idTag = rdr["Id_tag"] + "";
             rdr.Close();
 
             myCommand.Parameters["@tagId"].Value = idTag;
-            myInsertQuery = "INSERT INTO paper_tag VALUES(@tagId,@paperId)";
-            myCommand.CommandText = myInsertQuery;
+            myQuery = "INSERT INTO paper_tag VALUES(@tagId,@paperId)";
+            myCommand.CommandText = myQuery;
             myCommand.ExecuteNonQuery();
             conn.Close();
             
@@ -250,18 +250,18 @@ namespace pdfParser
                     // Each line reads file~title~authors~year; the year defaults to 1980 when the
                     // fourth field is absent.
                     String pdfFile = String.Empty, title = String.Empty, authors = String.Empty, year = "1980";
-                    String[] stringSeparators = line.Split('~');
+                    String[] fields = line.Split('~');
                     
                     // The counter starts at 1 so each field is read only when the split produced
                     // at least that many parts.
-                    int length = stringSeparators.Length,i = 1;
+                    int length = fields.Length,i = 1;
 
-                    if (i++<=length) pdfFile = stringSeparators[0].Trim();
-                    if (i++ <= length) title = stringSeparators[1].Trim();
-                    if (i++ <= length) authors = stringSeparators[2].Trim();
-                    if (i++ <= length) year = stringSeparators[3].Trim();
+                    if (i++<=length) pdfFile = fields[0].Trim();
+                    if (i++ <= length) title = fields[1].Trim();
+                    if (i++ <= length) authors = fields[2].Trim();
+                    if (i++ <= length) year = fields[3].Trim();
                     // Lines with fewer than two fields are skipped, so a paper always has a title.
-                    if (stringSeparators.Length < 2)
+                    if (fields.Length < 2)
                         continue;
 
                     
