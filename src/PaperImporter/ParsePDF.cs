@@ -54,15 +54,15 @@ namespace pdfParser
                 ITextExtractionStrategy strategy = new SimpleTextExtractionStrategy();
                 // A second reader is opened per page and closed after it; the outer reader
                 // supplies only the page count.
-                using PdfReader pdfReader2 = new PdfReader(file);
-                String currentText = PdfTextExtractor.GetTextFromPage(pdfReader2, page, strategy);
+                using PdfReader pageReader = new PdfReader(file);
+                String currentText = PdfTextExtractor.GetTextFromPage(pageReader, page, strategy);
                 // Same filter as the PDFBox path: drops most control characters and both quote
                 // kinds, then anything outside 7-bit ASCII.
                 currentText = Regex.Replace(Regex.Replace(currentText, @"[\u0001-\u0006\u000B\u000C\u000E-\u001F\u0022\u0027]", String.Empty),
                                          @"[^\u0000-\u007F]",
                                          String.Empty);
                 output += currentText;
-                pdfReader2.Close();
+                pageReader.Close();
             }
             pdfReader.Close();
             return output.Substring(0, Math.Min(MAX_LENGTH, output.Length));
