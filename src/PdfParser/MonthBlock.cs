@@ -76,29 +76,29 @@ namespace PdfParser
                                 candidateIdentifier.Length).Trim();
                             // Property1 is an address (more words possible)
                             char[] wordSeparatingChars = { ' ' };
-                            string[] adressLines = headerLines[lineIdx + 1].Split(
+                            string[] words = headerLines[lineIdx + 1].Split(
                                 wordSeparatingChars,
                                 StringSplitOptions.RemoveEmptyEntries);
 
-                            int linesLength = adressLines.Length;
+                            int wordCount = words.Length;
                             // With only three words, property1 stays empty, and the indexes
                             // below go out of range when there are fewer than three.
                             property1 = "";
-                            for (int i = 0; i < linesLength - 3; i++)
+                            for (int i = 0; i < wordCount - 3; i++)
                             {
                                 property1 +=
                                     (i == 0 ? "" : " ") +
-                                    adressLines[i];
+                                    words[i];
                             }
 
                             //Property2 = Date of birth (if person)
-                            property2 = adressLines[linesLength - 3];
+                            property2 = words[wordCount - 3];
 
                             // Codice tributario 
-                            taxCode = adressLines[linesLength - 2];
+                            taxCode = words[wordCount - 2];
 
                             // Codice censuario
-                            censusCode = adressLines[linesLength - 1];
+                            censusCode = words[wordCount - 1];
 
                             // Dati richiesta
                             requestData = headerLines[lineIdx + 4].Trim();
@@ -123,13 +123,13 @@ namespace PdfParser
 
                             // Property2 + Tax code + Census code
                             char[] wordSeparatingChars = { ' ' };
-                            string[] adressLines = headerLines[lineIdx + 2].Split(
+                            string[] words = headerLines[lineIdx + 2].Split(
                                 wordSeparatingChars,
                                 StringSplitOptions.RemoveEmptyEntries);
 
-                            property2 = adressLines[0];
-                            taxCode = adressLines[1];
-                            censusCode = adressLines[2];
+                            property2 = words[0];
+                            taxCode = words[1];
+                            censusCode = words[2];
 
                             // Dati richiesta
                             requestData = headerLines[lineIdx + 6].Trim();

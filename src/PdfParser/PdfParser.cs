@@ -131,13 +131,13 @@ namespace PdfParser
         public static string getFirstLineOfText(string text)
         {
             char[] lineSeparatingChars = { '\n' };
-            string[] monthBlockLines = text.Split(
+            string[] textLines = text.Split(
                 lineSeparatingChars,
                 StringSplitOptions.RemoveEmptyEntries);
 
             // Throws on text with no non-empty line, so every block passed in needs at least one
             // line.
-            return monthBlockLines[0].Trim();
+            return textLines[0].Trim();
         }
 
         public static string getFirstWordOfLine(string line)

@@ -742,10 +742,10 @@ namespace PdfParser
                 row.setCell(0, svRowDesc.Replace(' ', '_'));
                 row.setCell(1, cells[4]);
                 row.setCell(2, cells[5]);
-                string cell1 = cells[6];
+                string cell3 = cells[6];
                 for (int k = 7; k < lCount - 2; k++)
-                    cell1 += string.Format("_{0}", cells[k]);
-                row.setCell(3, cell1);
+                    cell3 += string.Format("_{0}", cells[k]);
+                row.setCell(3, cell3);
                 row.setCell(4, cells[lCount - 2]);
                 row.setCell(5, cells[lCount - 1]);
 
